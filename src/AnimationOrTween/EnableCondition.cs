@@ -1,0 +1,11 @@
+namespace AnimationOrTween
+{
+    public enum EnableCondition
+    {
+        /// <summary>
+        /// DoNothing is zero, so it is the default value.
+        /// </summary>
+        DoNothing = 0,
+        EnableThenPlay = 1,
+    }
+}

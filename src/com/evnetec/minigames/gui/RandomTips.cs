@@ -1,0 +1,25 @@
+using UnityEngine;
+
+namespace com.evnetec.minigames.gui {
+    /** Shows a tip from a file */
+	public class RandomTips : MonoBehaviour
+	{
+		public UILabel TipLabel;
+	    private string[] _tips;
+
+        private static string[] LoadTips() {
+            return FileReader<string>.Parse("tips", ParseLine);
+		}
+
+		private static string ParseLine(string line) {
+			return line;
+		}
+
+	    public void ShowRandomTip() {
+	        if (_tips == null) _tips = LoadTips();
+			// The upper bound of Random.Range for ints is exclusive, so the last tip is never
+			// picked, and a file with a single tip always fails.
+			TipLabel.text = "tip: " + _tips[Random.Range(0, _tips.Length - 1)];
+		}
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace com.evnetec.minigames.screens {
+
+	/// <summary>
+	/// Shows and hides by toggling the GameObject only; subclasses add any setup.
+	/// </summary>
+	public class CachedScreen : MonoBehaviour {
+	
+		public CachedScreen() : base() {
+		}
+
+		public virtual void Show() {
+			gameObject.SetActive(true);
+		}
+
+		public virtual void Hide() {
+			gameObject.SetActive(false);
+		}
+	}
+}
