@@ -1,5 +1,6 @@
 using com.evnetec.minigames.board;
 using com.evnetec.minigames.level;
+using com.evnetec.minigames.core;
 using System;
 
 namespace com.evnetec.blocks.level.classic {
