@@ -1,0 +1,3 @@
+// Stand-in for NGUI's UISprite; not the real NGUI library.
+public class UISprite : UIWidget {
+}
