@@ -296,8 +296,7 @@ namespace com.evnetec.blocks.leveleditor {
 
 				rect.y += rect.height + 5;
 				GUI.tooltip = "Check equivalence on all worlds in the current mode";
-				// This button has no handler, so clicking it does nothing.
-				GUI.Button(rect, "Equivalence Mode");
+				if (GUI.Button(rect, "Equivalence Mode")) { CheckEquivalenceMode(); }
 
 				rect.y += rect.height + 5;
 				if (GUI.Button(rect, "Clear Console")) { _consoleContent = string.Empty; }
@@ -455,7 +454,7 @@ namespace com.evnetec.blocks.leveleditor {
 			char[] boardData = (_levelMode == 0) ? _original.ToCharArray() : _result.ToCharArray();
 			for (int r = 0; r < Board.Blocks.Length; r++) {
 				for (int c = 0; c < Board.Blocks[r].Length; c++) {
-					Board.Set(r, c, (boardData[r] == '1'));
+					Board.Set(r, c, (boardData[r * cols + c] == '1'));
 				}
 			}
 		}
@@ -545,11 +544,20 @@ namespace com.evnetec.blocks.leveleditor {
 
 		private void CheckEquivalenceWorld () {
 			_consoleContent = "Checking Equivalence on world " + _worldIndexString + "\n";
-			var result = _tools.CheckEquivalenceWorld(OriginFile);
+			ReportEquivalences(_tools.CheckEquivalenceWorld(OriginFile), "File is empty or doesn't exist: " + OriginFile);
+		}
+
+		private void CheckEquivalenceMode () {
+			_consoleContent = "Checking Equivalence on mode " + _exportMode + "\n";
+			ReportEquivalences(_tools.CheckForSameLevelsOnMode(DefaultOrigin, _exportMode),
+			                   "No world files found: " + string.Format("{0}/{1}_world_1.txt", DefaultOrigin, _exportMode));
+		}
+
+		private void ReportEquivalences (string[] result, string missingMessage) {
 			// A null result means the file is missing or empty; an empty array means no
 			// duplicates.
 			if (result == null) {
-				_consoleContent += "File is empty or doesn't exist: " + OriginFile;
+				_consoleContent += missingMessage;
 				return;
 			}
 			if (result.Length == 0) {

@@ -29,7 +29,8 @@ namespace com.evnetec.blocks.leveleditor {
 			})) { return -1; }
 			
 			// Returns the number of non-comment, non-empty level lines, or -1 if the origin is
-			// missing or empty; target is not written here.
+			// missing or empty.
+			File.WriteAllLines(target, content);
 			return content.Count;
 		}
 
@@ -38,7 +39,7 @@ namespace com.evnetec.blocks.leveleditor {
 				Debug.LogWarning("File doesn't exists, creating a new one. " + target);
 			}
 
-			var lines = File.ReadAllLines(target);
+			var lines = File.Exists(target) ? File.ReadAllLines(target) : new string[0];
 			// A new list gets a '#' header, so its world indices line up directly with line
 			// numbers.
 			var output = (lines.Length > 0) ? new List<string>(lines) : new List<string> { "#levels\theader\tboard1\tboard2" };
@@ -54,8 +55,8 @@ namespace com.evnetec.blocks.leveleditor {
 				}
 			}
 
-			// Only the in-memory list is changed; nothing is written back to the file here.
 			output[index] = string.Format("{0}\t{1}\t{2}\t{3}", levelCount, headerColor, boardFrontColor, boardBackColor);
+			File.WriteAllLines(target, output);
 		}
 
 		public bool Load (string target, int worldIndex, ref string headerColor, ref string boardFrontColor, ref string boardBackColor) {
@@ -80,6 +81,26 @@ namespace com.evnetec.blocks.leveleditor {
 		}
 
 		public string[] CheckEquivalenceWorld (string worldFile) {
+			var levels = ReadLevels(worldFile);
+			if (levels == null) { return null; }
+
+			var equivalences = new List<string>();
+
+			// Each pair is compared once; matches need equal size and move count and equal or
+			// inverted boards.
+			for (int i = 0; i < levels.Count; i++) {
+				var level = levels[i];
+				for (int j = i + 1; j < levels.Count; j++) {
+					var level2 = levels[j];
+					if (!AreEquivalent(level, level2)) { continue; }
+					equivalences.Add(string.Format("lines {0} and {1} are equivalent:\n\t{0}: {2} {3}\n\t{1}: {4} {5}",
+					                               level.Line, level2.Line, level.ModelData, level.PlayerData, level2.ModelData, level2.PlayerData));
+				}
+			}
+			return equivalences.ToArray();
+		}
+
+		private List<LineData> ReadLevels (string worldFile) {
 			var levels = new List<LineData>();
 			
 			if (!ParseFile(worldFile, true, true, (l, i) => {
@@ -94,23 +115,12 @@ namespace com.evnetec.blocks.leveleditor {
 					Line = i + 1
 				});
 			})) { return null; }
+			return levels;
+		}
 
-			var equivalences = new List<string>();
-
-			// Each pair is compared once; matches need equal size and move count and equal or
-			// inverted boards.
-			for (int i = 0; i < levels.Count; i++) {
-				var level = levels[i];
-				for (int j = i + 1; j < levels.Count; j++) {
-					var level2 = levels[j];
-					if (level.Rows != level2.Rows || level.Cols != level2.Cols || level.Movements != level2.Movements) { continue; }
-					if (!CheckEquivalence(level.ModelData, level2.ModelData)) { continue; }
-					if (!CheckEquivalence(level.PlayerData, level2.PlayerData)) { continue; }
-					equivalences.Add(string.Format("lines {0} and {1} are equivalent:\n\t{0}: {2} {3}\n\t{1}: {4} {5}",
-					                               level.Line, level2.Line, level.ModelData, level.PlayerData, level2.ModelData, level2.PlayerData));
-				}
-			}
-			return equivalences.ToArray();
+		private bool AreEquivalent (LineData level, LineData level2) {
+			if (level.Rows != level2.Rows || level.Cols != level2.Cols || level.Movements != level2.Movements) { return false; }
+			return CheckEquivalence(level.ModelData, level2.ModelData) && CheckEquivalence(level.PlayerData, level2.PlayerData);
 		}
 
 		private bool CheckEquivalence (string value1, string value2) {
@@ -125,8 +135,33 @@ namespace com.evnetec.blocks.leveleditor {
 			return value1 == value2;
 		}
 
-		public string[] CheckForSameLevelsOnMode (string modeName) {
-			return null;
+		/// <summary>
+		/// Compares every pair of levels over the mode's raw world files, origin/mode_world_n.txt
+		/// for n from 1 while they exist; null when there is none.
+		/// </summary>
+		public string[] CheckForSameLevelsOnMode (string origin, string modeName) {
+			var worlds = new List<List<LineData>>();
+			string worldFile;
+			while (File.Exists(worldFile = string.Format("{0}/{1}_world_{2}.txt", origin, modeName, worlds.Count + 1))) {
+				worlds.Add(ReadLevels(worldFile) ?? new List<LineData>());
+			}
+			if (worlds.Count == 0) { return null; }
+
+			var equivalences = new List<string>();
+			for (int w = 0; w < worlds.Count; w++) {
+				for (int w2 = w; w2 < worlds.Count; w2++) {
+					for (int i = 0; i < worlds[w].Count; i++) {
+						var level = worlds[w][i];
+						for (int j = (w == w2 ? i + 1 : 0); j < worlds[w2].Count; j++) {
+							var level2 = worlds[w2][j];
+							if (!AreEquivalent(level, level2)) { continue; }
+							equivalences.Add(string.Format("world {0} line {1} and world {2} line {3} are equivalent:\n\t{1}: {4} {5}\n\t{3}: {6} {7}",
+							                               w + 1, level.Line, w2 + 1, level2.Line, level.ModelData, level.PlayerData, level2.ModelData, level2.PlayerData));
+						}
+					}
+				}
+			}
+			return equivalences.ToArray();
 		}
 
 		private bool ParseFile (string worldFile, bool stopIfNotExist, bool stopIfEmpty, LineParser lineParser) {

@@ -17,9 +17,9 @@ namespace com.evnetec.minigames.gui {
 
 	    public void ShowRandomTip() {
 	        if (_tips == null) _tips = LoadTips();
-			// The upper bound of Random.Range for ints is exclusive, so the last tip is never
-			// picked, and a file with a single tip always fails.
-			TipLabel.text = "tip: " + _tips[Random.Range(0, _tips.Length - 1)];
+			// The upper bound of Random.Range for ints is exclusive, so the length lets every tip
+			// be picked.
+			TipLabel.text = "tip: " + _tips[Random.Range(0, _tips.Length)];
 		}
 	}
 }
