@@ -220,7 +220,7 @@ public static class Scenes {
 	// ---- scenes ----
 	static void FirstScene() {
 		var ui = UiRoot();
-		Label("Logo", ui, 0, 0, "flipflop");
+		Label("Logo", ui, 0, 0, "logo");
 		var first = Add<FirstScene>("First Scene", null);
 		first.Blip = Clip("blip");
 		first.Complete = Clip("complete");
@@ -253,9 +253,9 @@ public static class Scenes {
 		menu.CreditsScreen = Add<CachedScreen>("Credits Screen", ui);
 		var credits = menu.CreditsScreen.transform;
 		Sprite("Logo", credits, 0, 170).gameObject.AddComponent<CreditsFlipflopLogo>();
-		Label("Credits Text", credits, 0, 60, "a game by flipflop");
-		Link("Website", credits, -50, "http://www.flipflop.com.ar", "http://flipflop.com.ar", "credits_website");
-		Link("Facebook", credits, -150, null, "https://www.facebook.com/flipflopgames", null);
+		Label("Credits Text", credits, 0, 60, "credits");
+		Link("Website", credits, -50, "https://www.example.com/", "https://example.com/alternate", "credits_website");
+		Link("Page", credits, -150, null, "https://example.com/page", null);
 		PushButton("Back", credits, -560, 316, menu, "Back");
 		menu.CreditsScreen.gameObject.SetActive(false);
 
