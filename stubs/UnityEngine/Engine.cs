@@ -254,7 +254,6 @@ namespace UnityEngine.SceneManagement {
 
 		// Takes effect at the end of the current frame (or of the next one when called between frames).
 		public static void LoadScene(string sceneName) { EngineHost.RequestScene(sceneName); }
-		public static Scene GetActiveScene() { return new Scene(EngineHost.SceneName); }
 
 		internal static void Raise(Scene scene) {
 			if (sceneLoaded == null) return;

@@ -163,7 +163,6 @@ namespace UnityEngine {
 	public static class Mathf {
 		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
-		public const float Rad2Deg = 180f / MathF.PI;
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
@@ -180,9 +179,6 @@ namespace UnityEngine {
 		public static float Abs(float f) { return MathF.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static bool Approximately(float a, float b) {
-			return MathF.Abs(b - a) < Max(1e-6f * Max(MathF.Abs(a), MathF.Abs(b)), 1e-37f);
-		}
 	}
 
 	public static class Random {

@@ -98,20 +98,16 @@ namespace UnityEngine {
 
 	}
 
-	// Kept in memory; Save writes EngineHost.PrefsFile, one line a key: key<TAB>type<TAB>value, type i, f or s,
+	// Kept in memory; Save writes EngineHost.PrefsFile, one line a key: key<TAB>type<TAB>value, type i or s,
 	// with \n, \r, \t and \\ escaped in strings.
 	public static class PlayerPrefs {
 		internal static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
 		public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0) { return prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
-		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
 		public static void DeleteAll() { prefs.Clear(); }
 
 		public static void Save() {
@@ -120,7 +116,7 @@ namespace UnityEngine {
 			var dir = Path.GetDirectoryName(Path.GetFullPath(file));
 			if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
 			File.WriteAllLines(file, prefs.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p =>
-				p.Key + "\t" + (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + (p.Value is string s ? Escape(s) : Text(p.Value))));
+				p.Key + "\t" + (p.Value is int ? "i" : "s") + "\t" + (p.Value is string s ? Escape(s) : Text(p.Value))));
 		}
 
 		internal static void Load(string file) {
@@ -129,12 +125,11 @@ namespace UnityEngine {
 				var p = line.Split('\t', 3);
 				if (p.Length < 3) continue;
 				if (p[1] == "i" && int.TryParse(p[2], NumberStyles.Integer, Inv, out var i)) prefs[p[0]] = i;
-				else if (p[1] == "f" && float.TryParse(p[2], NumberStyles.Float, Inv, out var f)) prefs[p[0]] = f;
 				else if (p[1] == "s") prefs[p[0]] = Unescape(p[2]);
 			}
 		}
 
-		internal static string Text(object v) { return v is float f ? f.ToString("R", Inv) : Convert.ToString(v, Inv); }
+		internal static string Text(object v) { return Convert.ToString(v, Inv); }
 
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t"); }
 
