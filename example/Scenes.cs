@@ -252,11 +252,11 @@ public static class Scenes {
 
 		menu.CreditsScreen = Add<CachedScreen>("Credits Screen", ui);
 		var credits = menu.CreditsScreen.transform;
-		Sprite("Logo", credits, 0, 170).gameObject.AddComponent<CreditsFlipflopLogo>();
+		var logo = Sprite("Logo", credits, 0, 170).gameObject.AddComponent<CreditsFlipflopLogo>();
 		Label("Credits Text", credits, 0, 60, "credits");
 		Link("Website", credits, -50, "https://www.example.com/", "https://example.com/alternate", "credits_website");
 		Link("Page", credits, -150, null, "https://example.com/page", null);
-		PushButton("Back", credits, -560, 316, menu, "Back");
+		PushButton("Back", credits, -560, 316, menu, "Back").onClick.Add(new EventDelegate(logo, "Close"));
 		menu.CreditsScreen.gameObject.SetActive(false);
 
 		menu.ModeSelection = Add<CachedScreen>("Mode Selection", ui);
