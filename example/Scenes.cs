@@ -109,7 +109,6 @@ public static class Scenes {
 		var camera = Add<Camera>("Main Camera", null);
 		camera.orthographicSize = 5;
 		camera.gameObject.AddComponent<UICamera>();
-		UICamera.currentCamera = camera;
 		var root = Add<UIRoot>("UI Root", null).transform;
 		root.localScale = Vector3.one / PixelsPerUnit;
 		return root;

@@ -68,7 +68,7 @@ namespace UnityEngine {
 			GUI.BeginFrame(null);
 			PlayerPrefs.prefs.Clear();
 			prefsFile = null;
-			Time.timeScale = 1; Time.deltaTime = 0; Time.unscaledDeltaTime = 0;
+			Time.timeScale = 1; Time.deltaTime = 0;
 			frameCount = 0; time = 0;
 			HasQuit = false; DebugBuild = false; Advertisement.NoneReady = false;
 			SceneManager.Clear();
@@ -113,7 +113,6 @@ namespace UnityEngine {
 
 		public static void Frame(float step) {
 			frameCount++;
-			Time.unscaledDeltaTime = step;
 			Time.deltaTime = step * Time.timeScale;
 			time += Time.deltaTime;
 			foreach (var b in Behaviours(false)) {
@@ -134,11 +133,6 @@ namespace UnityEngine {
 			ProcessDestroys();
 			if (pendingScene != null) LoadScene(pendingScene);
 			ClearInput();
-		}
-
-		public static void Run(float seconds, float step = 1f / 60) {
-			if (step <= 0) throw new ArgumentException("step must be positive");
-			for (double t = 0; t < seconds - 1e-6 && !HasQuit; t += step) Frame(step);
 		}
 
 		// Enabled behaviours on active objects (started or not when started is null), in creation order.
@@ -229,9 +223,7 @@ namespace UnityEngine {
 
 	public static class Time {
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1;
-		public static float time { get { return (float)EngineHost.time; } }
 	}
 
 	public static class Input {

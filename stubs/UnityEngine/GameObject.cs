@@ -33,7 +33,7 @@ namespace UnityEngine {
 
 		public Component AddComponent(Type type) {
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				if (r.required != null && GetComponent(r.required) == null) AddComponent(r.required);
+				if (r.required != null && !comps.Exists(r.required.IsInstanceOfType)) AddComponent(r.required);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			comps.Add(c);
@@ -44,11 +44,6 @@ namespace UnityEngine {
 		public T GetComponent<T>() {
 			foreach (var c in comps) if (c is T t) return t;
 			return default;
-		}
-
-		public Component GetComponent(Type type) {
-			foreach (var c in comps) if (type.IsInstanceOfType(c)) return c;
-			return null;
 		}
 
 		// Depth first, this object first; only objects active in the hierarchy count.

@@ -155,9 +155,8 @@ namespace UnityEngine {
 	}
 
 	public struct Ray {
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		public Ray(Vector3 origin) { this.origin = origin; }
 		public Vector3 origin { get; set; }
-		public Vector3 direction { get; set; }
 	}
 
 	public static class Mathf {
