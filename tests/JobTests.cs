@@ -275,6 +275,13 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void Job13_RatingPromptAfterLastLevelOfLaterWorld() {
+		PlayerPrefs.SetInt("playcount", 4);
+		Game.LoadScene(Scenes.First);
+		Wait(3f);
+		Sees("dialog: do you want to rate this game?");
+		Click("Later", 0.1f);
+		Game.Command("quit");
+		Setup();
 		PlayerPrefs.SetInt("classic.last_unlocked_world", 1);
 		PlayerPrefs.SetString("classic.world_1.levels_state", "33330");
 		ToLevel("Classic", 1, 4);

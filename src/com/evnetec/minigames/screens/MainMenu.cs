@@ -39,6 +39,7 @@ namespace com.evnetec.minigames.screens {
                                 // Uncovers the screen with InitialForegroundColor and no header,
                                 // after a 0.1 s delay on top of the transition's own 0.1 s lead.
                                 ScreenTransition.HideForeground(0.1f, false, InitialForegroundColor, null);
+                                Singleton<GameController>.Instance.CheckRating(false);
                         }
                 }
 
