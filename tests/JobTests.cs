@@ -2,6 +2,8 @@
 using System.IO;
 using com.evnetec.blocks;
 using com.evnetec.minigames.core;
+using com.evnetec.minigames.gui.dialog;
+using com.evnetec.minigames.util;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
@@ -45,6 +47,8 @@ public class JobTests : GameTest {
 		Click("Options");
 		Sees("toggle Options: on");
 		Click("Sound");
+		Singleton<AudioPlayer>.Instance.SoundVolume = 0.5f;
+		Assert.Equal(0, NGUITools.soundVolume);
 		Click("Music");
 		Click("Title");
 		Sees("toggle Options: off");
@@ -71,6 +75,10 @@ public class JobTests : GameTest {
 		Game.Command("resume");
 		Wait(0.1f);
 		Assert.DoesNotContain("dialog:", Show);
+		Click("Website", 1f);
+		Assert.Contains("open url: https://example.com/alternate\n", Out());
+		Game.Command("pause");
+		Game.Command("resume");
 		Click("Website");
 		Game.Command("pause");
 		Game.Command("resume");
@@ -242,6 +250,14 @@ public class JobTests : GameTest {
 		Sees("button Resume: enabled\nbutton Next: enabled");
 		Click("Next", 2f);
 		Sees("label Level Name: classic 1-3");
+		Game.Command("quit");
+		Setup();
+		PlayerPrefs.SetString("classic.world_0.levels_state", "333333");
+		ToLevel("Classic", 0, 4);
+		Click("Pause", 0.5f);
+		Click("Next", 0.6f);
+		Assert.Equal(Scenes.Selection, EngineHost.SceneName);
+		Assert.Equal("4", Pref("classic.world_0.level_index"));
 	}
 
 	[Fact]
@@ -319,6 +335,14 @@ public class JobTests : GameTest {
 		Sees("music: menu volume 0.50 playing\nsound: dialog volume 1.00");
 		Click("No", 0.4f);
 		Sees("music: menu volume 1.00 playing");
+		var dialogs = Controller.DialogManager;
+		dialogs.ShowConfirmation(DialogType.Info, "load?", () => dialogs.ShowLoading(), null);
+		Click("Yes", 0.4f);
+		Sees("dialog: loading", "music: menu volume 0.50");
+		Object.FindObjectOfType<LoadingDialog>().Close();
+		Wait(0.4f);
+		Assert.Null(Game.Find("Dialog Background(Clone)"));
+		Sees("music: menu volume 1.00 playing");
 		Click("Options");
 		Click("Sound");
 		Click("Play", 1.05f);
@@ -347,6 +371,9 @@ public class JobTests : GameTest {
 		Sees("TextField 1 [field 5]");
 		Key("ctrl+C");
 		Assert.Equal("5\t5\t1\t1000000000000000000000000\t1000001110011100111000000\t2 2 \n", EngineHost.Clipboard);
+		Gui("Reset");
+		Assert.Equal("1000001110011100111000000", Board);
+		Gui("player");
 		EngineHost.Clipboard = "2\t3\t1\t111111\t100001\t0 1 \n";
 		Key("ctrl+V");
 		Assert.Equal("100001", Board);

@@ -305,10 +305,10 @@ namespace com.evnetec.blocks.leveleditor {
 				rect.y = 5;
 				rect.width = parentRect.width - rect.x - 5;
 				rect.height = parentRect.height - 10;
-				// contentRect keeps the full panel height, while the view rect is set to 300,
-				// which is taller than the panel.
+				// The view keeps the panel's height, while the content is 300 tall, so the console
+				// scrolls.
 				var contentRect = rect;
-				rect.height = 300;
+				contentRect.height = 300;
 				_scrollPosition = GUI.BeginScrollView(rect, _scrollPosition, contentRect, false, false);
 				GUI.TextArea(contentRect, _consoleContent);
 				GUI.EndScrollView();
@@ -336,6 +336,13 @@ namespace com.evnetec.blocks.leveleditor {
 			_moves.Clear();
 			LevelMode = 0;
 			Setup();
+			// A result of the board's size is shown as the new model board.
+			if (_original.Length != Board.Data.Data.Length) { return; }
+			for (int r = 0; r < Board.Blocks.Length; r++) {
+				for (int c = 0; c < Board.Blocks[r].Length; c++) {
+					Board.Set(r, c, (_original[r * Board.Blocks[r].Length + c] == '1'));
+				}
+			}
 		}
 
 		/// <summary>

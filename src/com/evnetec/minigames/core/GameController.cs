@@ -74,10 +74,10 @@ namespace com.evnetec.minigames.core {
         }
 
         public void NextLevel() {
-            // The level index is still incremented after the scene load request, so a later read
-            // sees an index one past the last level.
+            // After the last level of the world the index stays, and level selection opens.
             if(IsLastLevel) {
                 GotoLevelSelection();
+                return;
             }
             CurrentLevelIndex++;
         }

@@ -35,6 +35,8 @@ namespace com.evnetec.minigames.gui {
 
         // Opens the main URL and waits, if it fails, it opens the alternate URL.
         private IEnumerator OpenPage() {
+            // A pause left over from an earlier navigation does not count for this one.
+            _leftApp = false;
             Application.OpenURL(URL);
             // If the app was paused during the wait, the main URL is taken to have opened and the
             // alternate is skipped.

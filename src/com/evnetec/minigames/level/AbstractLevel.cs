@@ -168,6 +168,8 @@ namespace com.evnetec.minigames.level {
 		    // Sets the field directly, because the Paused setter refuses to set true while not
 		    // playing. Here it clears any pause before loading.
 		    _paused = false;
+		    // After the last level of the world the level is left as Quit leaves it.
+		    if (_gameController.IsLastLevel) { Quit(); return; }
 		    _gameController.NextLevel();
 		    LoadCurrentLevel();
 		}

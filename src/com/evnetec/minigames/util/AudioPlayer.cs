@@ -65,7 +65,7 @@ namespace com.evnetec.minigames.util {
 			set {
 				_soundVolume = Mathf.Clamp01(value);
 				// Making sure NGUI respects the AudioPlayer mute state
-				NGUITools.soundVolume = _soundVolume;
+				NGUITools.soundVolume = (SoundMuted ? 0f : _soundVolume);
 			}
 		}
 

@@ -34,8 +34,8 @@ namespace com.evnetec.minigames.gui.dialog {
 			// Background
 			var bg = CreateBackground(color.gamma);
 			
-			// Music
-			Singleton<AudioPlayer>.Instance.FadeAndSaveMusicVolume(MusicVolume, 0.3f);
+			// Music: a dialog opened while another is still up keeps the level saved by the first
+			if (_currentDialog == null) Singleton<AudioPlayer>.Instance.FadeAndSaveMusicVolume(MusicVolume, 0.3f);
 			
 			// Dialog
 			var inst = Instantiate(dialog) as Transform;
@@ -46,8 +46,9 @@ namespace com.evnetec.minigames.gui.dialog {
 			bg.gameObject.SetActive(true);
 			var comp = inst.GetComponent<T>();
 			comp.Setup(color);
-			// Only one dialog is tracked at a time, and opening a new one replaces the reference.
-			comp.Destroyed += CloseDialog;
+			// Only one dialog is tracked at a time, and opening a new one replaces the reference;
+			// each dialog still takes its own background with it.
+			comp.Destroyed += () => CloseDialog(bg, comp);
 			_currentDialog = comp;
 			
 			return comp;
@@ -64,8 +65,9 @@ namespace com.evnetec.minigames.gui.dialog {
 			return _currentBackground;
 		}
 
-		private void CloseDialog() {
-			if (_currentBackground != null) Destroy(_currentBackground.gameObject);
+		private void CloseDialog(Transform background, Dialog dialog) {
+			if (background != null) Destroy(background.gameObject);
+			if (_currentDialog != dialog) return;
 			_currentDialog = null;
 			
 			// Music
