@@ -82,6 +82,9 @@ namespace com.evnetec.blocks.tutorial {
 			}
 
 			_finished = true;
+			if ( _mainSequence != null ) {
+				_mainSequence.Kill();
+			}
 			if ( _sequence != null ) {
 				_sequence.Kill();
 			}
