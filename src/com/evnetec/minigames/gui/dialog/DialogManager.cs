@@ -14,7 +14,6 @@ namespace com.evnetec.minigames.gui.dialog {
 		#endregion
 
 		private Transform _uiRoot;
-		private Transform _currentBackground;
 		private Dialog _currentDialog; // For knowing if there is a dialog on screen when the user presses back button
 		public Color[] Colors;
 		public float MusicVolume = 0.5f;
@@ -55,14 +54,14 @@ namespace com.evnetec.minigames.gui.dialog {
 		}
 
 		private Transform CreateBackground(Color color) {
-			_currentBackground = Instantiate(Background);
-			_currentBackground.parent = _uiRoot.transform;
-			_currentBackground.localScale = Vector3.one;
-			var sprite = _currentBackground.GetComponentInChildren<UISprite>();
+			var background = Instantiate(Background);
+			background.parent = _uiRoot.transform;
+			background.localScale = Vector3.one;
+			var sprite = background.GetComponentInChildren<UISprite>();
 			// The backdrop keeps the dialog's hue but stays mostly see-through, at alpha 0.2.
 			color.a = 0.2f;
 			sprite.color = color;
-			return _currentBackground;
+			return background;
 		}
 
 		private void CloseDialog(Transform background, Dialog dialog) {
