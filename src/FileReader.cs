@@ -14,18 +14,18 @@ public class FileReader<T> where T : class {
 	public delegate T LineParser(string line);
 
 	public static T[] Parse(string path, LineParser lineParser, int maxLength) {
-		return Parse2(path, lineParser, maxLength).ToArray();
+		return ParseList(path, lineParser, maxLength).ToArray();
 	}
 
 	public static T[] Parse(string path, LineParser lineParser) {
-		return Parse2(path, lineParser, -1).ToArray();
+		return ParseList(path, lineParser, -1).ToArray();
 	}
 
-	public static List<T> Parse2(string path, LineParser lineParser) {
-		return Parse2(path, lineParser, -1);
+	public static List<T> ParseList(string path, LineParser lineParser) {
+		return ParseList(path, lineParser, -1);
 	}
 
-	public static List<T> Parse2(string path, LineParser lineParser, int maxLength) {
+	public static List<T> ParseList(string path, LineParser lineParser, int maxLength) {
 
 		TextAsset asset = Resources.Load(path) as TextAsset;
 		if (asset == null) {

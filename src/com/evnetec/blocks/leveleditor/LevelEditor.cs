@@ -30,7 +30,7 @@ namespace com.evnetec.blocks.leveleditor {
 		private string _cols = "5";
 		private string _result = string.Empty;
 		private string _original = string.Empty;
-		private bool _showShortcurts;
+		private bool _showShortcuts;
 		private Vector2 _scrollPosition = Vector2.zero;
 		private float _clipboardBoxTime;
 		private string _consoleContent = string.Empty;
@@ -60,7 +60,7 @@ namespace com.evnetec.blocks.leveleditor {
 		}
 
 		private void Update () {
-			if (Input.GetKeyUp(KeyCode.F1)) { _showShortcurts = !_showShortcurts; }
+			if (Input.GetKeyUp(KeyCode.F1)) { _showShortcuts = !_showShortcuts; }
 			if (Input.GetKeyUp(KeyCode.F5)) { EditorMode = 0; }
 			if (Input.GetKeyUp(KeyCode.F6)) { EditorMode = 1; }
 			if (Input.GetKeyUp(KeyCode.F7)) { EditorMode = 2; }
@@ -115,15 +115,15 @@ namespace com.evnetec.blocks.leveleditor {
 
 			// GUI.Toggle returns true while selected, so only a true value switches mode; clicking
 			// the active tab does not turn it off.
-			value = GUI.Toggle(rect, (_editorMode == 0), "Level" + (_showShortcurts ? " [F5]" : string.Empty));
+			value = GUI.Toggle(rect, (_editorMode == 0), "Level" + (_showShortcuts ? " [F5]" : string.Empty));
 			if (value) { EditorMode = 0; }
 			rect.x += rect.width;
 
-			value = GUI.Toggle(rect, (_editorMode == 1), "World" + (_showShortcurts ? " [F6]" : string.Empty));
+			value = GUI.Toggle(rect, (_editorMode == 1), "World" + (_showShortcuts ? " [F6]" : string.Empty));
 			if (value) { EditorMode = 1; }
 			rect.x += rect.width;
 			
-			value = GUI.Toggle(rect, (_editorMode == 2), "Tools" + (_showShortcurts ? " [F7]" : string.Empty));
+			value = GUI.Toggle(rect, (_editorMode == 2), "Tools" + (_showShortcuts ? " [F7]" : string.Empty));
 			if (value) { EditorMode = 2; }
 			
 			parentRect = new Rect(5, Screen.height - 100, Screen.width - 10, 94);
@@ -145,11 +145,11 @@ namespace com.evnetec.blocks.leveleditor {
 				
 				rect.x += rect.width;
 				rect.width = 80;
-				value = GUI.Toggle(rect, (_levelMode == 0), "model" + (_showShortcurts ? " [F2]" : string.Empty));
+				value = GUI.Toggle(rect, (_levelMode == 0), "model" + (_showShortcuts ? " [F2]" : string.Empty));
 				if (value) { LevelMode = 0; }
 				rect.x += rect.width;
 				
-				value = GUI.Toggle(rect, (_levelMode == 1), "player" + (_showShortcurts ? " [F3]" : string.Empty));
+				value = GUI.Toggle(rect, (_levelMode == 1), "player" + (_showShortcuts ? " [F3]" : string.Empty));
 				if (value) { LevelMode = 1; }
 				
 				rect.x = 10;
@@ -169,7 +169,7 @@ namespace com.evnetec.blocks.leveleditor {
 
 				rect.x += rect.width + 10;
 				rect.width = 80;
-				if (GUI.Button(rect, "Reset" + (_showShortcurts ? " [F4]" : string.Empty))) { ResetValues(); }
+				if (GUI.Button(rect, "Reset" + (_showShortcuts ? " [F4]" : string.Empty))) { ResetValues(); }
 				
 				// Level numbers
 				parentRect.x = parentRect.width - 300;
@@ -387,17 +387,17 @@ namespace com.evnetec.blocks.leveleditor {
 		/// </summary>
 		private void ForceChangeLevelMode (int value) {
 			_levelMode = value;
-			bool modelMode = (_levelMode == 1);
-			GameBoardController.enabled = modelMode;
-			EditorBoardController.enabled = !modelMode;
-			if (!modelMode) {
+			bool playerMode = (_levelMode == 1);
+			GameBoardController.enabled = playerMode;
+			EditorBoardController.enabled = !playerMode;
+			if (!playerMode) {
 				_moves.Clear();
 				HeaderRightLabel.text = "model mode";
 			}
 			else {
 				HeaderRightLabel.text = "player mode";
 			}
-			Camera.main.backgroundColor = modelMode ? ResultColor : OriginalColor;
+			Camera.main.backgroundColor = playerMode ? ResultColor : OriginalColor;
 		}
 
 		public void Setup () {

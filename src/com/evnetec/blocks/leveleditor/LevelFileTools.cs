@@ -11,7 +11,7 @@ namespace com.evnetec.blocks.leveleditor {
 	/// are treated as comments.
 	/// </summary>
 	public class LevelFileTools {
-		private delegate void LineParser (string conetent, int line);
+		private delegate void LineParser (string content, int line);
 		private struct LineData {
 			public int Rows;
 			public int Cols;

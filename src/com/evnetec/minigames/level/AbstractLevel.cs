@@ -144,7 +144,7 @@ namespace com.evnetec.minigames.level {
 
 	    protected abstract int CalcStars();
 
-	    protected virtual void OneMachBack() {
+	    protected virtual void OneMatchBack() {
 		    // Throws when no moves have been made, since Moves would be empty.
 		    var address = Moves.Pop();
             Locked = true;

@@ -63,7 +63,7 @@ namespace com.evnetec.minigames.level {
 						for(int j = 0; j < row.Length; j++) {
 							Block block = row[j];
 
-							var aux = new Sequence();
+							var blockSequence = new Sequence();
 
 							// The colour and position are captured before tweening so the second
 							// half can return each block exactly to them.
@@ -74,13 +74,13 @@ namespace com.evnetec.minigames.level {
 
 							// Insert returns the sequence duration, so the return tweens start
 							// when the colour and lift tweens end.
-							float duration = aux.Insert(0, HOTween.To(block.Renderer, WinAnimationTime, "color", WinColor));
-							aux.Insert(0, HOTween.To(block.transform, WinAnimationTime, "localPosition", end));
-							aux.Insert(duration, HOTween.To(block.Renderer, WinAnimationTime, "color", originalColor));
-							aux.Insert(duration, HOTween.To(block.transform, WinAnimationTime, "localPosition", originalPosition));
+							float duration = blockSequence.Insert(0, HOTween.To(block.Renderer, WinAnimationTime, "color", WinColor));
+							blockSequence.Insert(0, HOTween.To(block.transform, WinAnimationTime, "localPosition", end));
+							blockSequence.Insert(duration, HOTween.To(block.Renderer, WinAnimationTime, "color", originalColor));
+							blockSequence.Insert(duration, HOTween.To(block.transform, WinAnimationTime, "localPosition", originalPosition));
 							// Columns are staggered by 0.1 seconds each; with five columns the
 							// last block starts 0.4 seconds after the first.
-							sequence.Insert(j * 0.1f, aux);
+							sequence.Insert(j * 0.1f, blockSequence);
 						}
 					}
 					sequence.Play();
@@ -103,13 +103,13 @@ namespace com.evnetec.minigames.level {
 
 					Block[][] blocks = PlayerBoard.Blocks;
 					
-					int colCount = blocks.Length;
+					int rowCount = blocks.Length;
 
-					for(int i = 0; i < colCount; i++) {
+					for(int i = 0; i < rowCount; i++) {
 						for(int j = 0; j < blocks[i].Length; j++) {
 							Block block = blocks[i][j];
 
-							var aux = new Sequence();
+							var blockSequence = new Sequence();
 
 							Vector3 originalPosition = block.transform.localPosition;
 							Vector3 end = originalPosition;
@@ -120,7 +120,7 @@ namespace com.evnetec.minigames.level {
 							int row = i;
 							int col = j;
 							
-							aux.Append(HOTween.To(
+							blockSequence.Append(HOTween.To(
 								block.transform,
 								WinAnimationTime,
 								new TweenParms()
@@ -130,10 +130,10 @@ namespace com.evnetec.minigames.level {
 										// is hidden midway between the two moves.
 										block.Side = resetData.Get(row, col);
 									})));
-							aux.Append(HOTween.To(block.transform, WinAnimationTime, "localPosition", originalPosition));
+							blockSequence.Append(HOTween.To(block.transform, WinAnimationTime, "localPosition", originalPosition));
 							
 							// Order by x-axis left to right and then by y-axis from back to front.
-							sequence.Insert(i * 0.01f + (blocks[i].Length - 1 - j) * 0.1f, aux);
+							sequence.Insert(i * 0.01f + (blocks[i].Length - 1 - j) * 0.1f, blockSequence);
 						}
 					}
 					sequence.Play();

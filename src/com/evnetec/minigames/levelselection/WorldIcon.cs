@@ -35,9 +35,9 @@ namespace com.evnetec.minigames.levelselection {
 			else {
 				// Alpha is saved because assigning the colour also overwrites alpha, and the title
 				// should keep its own.
-				float f = WorldTitle.alpha;
+				float titleAlpha = WorldTitle.alpha;
 				ProgressLabel.color = WorldLabel.color = WorldTitle.color = Button.defaultColor;
-				WorldTitle.alpha = f;
+				WorldTitle.alpha = titleAlpha;
 
 				Content.alpha = 0.25f;
 				StarIcon.color = StarSystem.LostColor;

@@ -48,14 +48,14 @@ namespace com.evnetec.blocks.level.challenge {
 			// One undo step every 0.35 seconds for each move; the board unlocks only when the
 			// sequence completes.
 			for (int i = 0; i < Moves.Count; i++) {
-				sequence.AppendCallback(OneMachBack);
+				sequence.AppendCallback(OneMatchBack);
 				sequence.AppendInterval(0.35f);
 			}
 			sequence.Play();
 		}
 
-		protected override void OneMachBack () {
-			base.OneMachBack();
+		protected override void OneMatchBack () {
+			base.OneMatchBack();
 			// Each undone move gives back the move it used.
 			MovementsLeft++;
 		}

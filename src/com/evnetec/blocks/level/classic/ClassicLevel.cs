@@ -50,7 +50,7 @@ namespace com.evnetec.blocks.level.classic {
             if(Moves.Count == 0) {
                 return;
             }
-            OneMachBack();
+            OneMatchBack();
         }
      
     }

@@ -22,8 +22,8 @@ namespace com.evnetec.minigames.gui.components {
 
             mReposition = false;
             var myTransform = transform;
-            int rows = 0;
-            int cols = 0;
+            int cell = 0;
+            int line = 0;
 
             if (sorted)
             {
@@ -50,11 +50,10 @@ namespace com.evnetec.minigames.gui.components {
                     // The z of each item is kept, so only x and y are laid out.
                     var depth = localPos.z;
                     // Items fill a line until the next cell would pass the panel's width or
-                    // height, and then wrap to the next line. In these names, "rows" is the
-                    // position along the line and "cols" is the line number.
+                    // height, and then wrap to the next line.
                     var pos = (arrangement == Arrangement.Horizontal) ?
-                        new Vector3(cellWidth * rows, -cellHeight * cols, depth) :
-                        new Vector3(cellWidth * cols, -cellHeight * rows, depth);
+                        new Vector3(cellWidth * cell, -cellHeight * line, depth) :
+                        new Vector3(cellWidth * line, -cellHeight * cell, depth);
 
                     if (animateSmoothly && Application.isPlaying)
                     {
@@ -62,15 +61,15 @@ namespace com.evnetec.minigames.gui.components {
                     }
                     else t.localPosition = pos;
 
-                    ++rows;
+                    ++cell;
 
-                    // The check uses rows + 1, so the wrap happens when the next cell would not
+                    // The check uses cell + 1, so the wrap happens when the next cell would not
                     // fit. With 100-wide cells on a 350-wide panel, items go to x = 0, 100 and
                     // 200, then the line wraps, because 4 * 100 > 350.
-                    if (arrangement == Arrangement.Horizontal ? (rows + 1) * cellWidth > mPanel.width : (rows + 1) * cellHeight > mPanel.height)
+                    if (arrangement == Arrangement.Horizontal ? (cell + 1) * cellWidth > mPanel.width : (cell + 1) * cellHeight > mPanel.height)
                     {
-                        rows = 0;
-                        ++cols;
+                        cell = 0;
+                        ++line;
                     }
                 }
             }
@@ -84,8 +83,8 @@ namespace com.evnetec.minigames.gui.components {
                     var depth = localPos.z;
 
                     var pos = (arrangement == Arrangement.Horizontal) ?
-                        new Vector3(cellWidth * rows, -cellHeight * cols, depth) :
-                        new Vector3(cellWidth * cols, -cellHeight * rows, depth);
+                        new Vector3(cellWidth * cell, -cellHeight * line, depth) :
+                        new Vector3(cellWidth * line, -cellHeight * cell, depth);
 
                     if (animateSmoothly && Application.isPlaying)
                     {
@@ -93,12 +92,12 @@ namespace com.evnetec.minigames.gui.components {
                     }
                     else t.localPosition = pos;
 
-                    ++rows;
+                    ++cell;
 
-                    if (arrangement == Arrangement.Horizontal ? (rows + 1) * cellWidth > mPanel.width : (rows + 1) * cellHeight > mPanel.height)
+                    if (arrangement == Arrangement.Horizontal ? (cell + 1) * cellWidth > mPanel.width : (cell + 1) * cellHeight > mPanel.height)
                     {
-                        rows = 0;
-                        ++cols;
+                        cell = 0;
+                        ++line;
                     }
                 }
             }
