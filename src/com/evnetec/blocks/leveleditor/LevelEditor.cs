@@ -350,8 +350,7 @@ namespace com.evnetec.blocks.leveleditor {
 		/// board gives 25 '0' characters.
 		/// </summary>
 		private LevelData CreateLevelData () {
-			LevelData data;
-			data = new LevelData();
+			LevelData data = new LevelData();
 			int value;
 			
 			if (!int.TryParse(_rows, out value)) {
@@ -366,8 +365,7 @@ namespace com.evnetec.blocks.leveleditor {
 			}
 			data.Cols = value;
 
-			string modelData = string.Empty;
-			modelData = modelData.PadRight(data.Cols * data.Rows, '0');
+			string modelData = string.Empty.PadRight(data.Cols * data.Rows, '0');
 			data.ModelData = modelData;
 			data.PlayerData = modelData;
 			return data;

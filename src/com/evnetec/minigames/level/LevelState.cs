@@ -16,10 +16,6 @@ namespace com.evnetec.minigames.level {
 		public const char BeatedOneStar = '1';
 		public const char BeatedTwoStars = '2';
 		public const char BeatedThreeStars = '3';
-		
-		
-		public LevelState() {
-		}
 
 		/// <summary>
 		/// Any star count other than 3 or 2, including 0 or negative, maps to one star, so a win

@@ -10,9 +10,6 @@ namespace com.evnetec.minigames.levelselection {
 		public StarIcons Stars;
 		
 		int _index;
-		
-		public LevelIcon() : base() {
-		}
 
 		/// <summary>
 		/// Only the Inactive state, or an unknown char, falls to default and disables the button.

@@ -52,10 +52,7 @@ namespace com.evnetec.minigames.levelselection {
 				return states;
 			}
 
-			string emptyStates = new string(LevelState.Inactive, diff);
-			states += emptyStates;
-
-			return states;
+			return states + new string(LevelState.Inactive, diff);
 		}
 
 		public override void Show() {

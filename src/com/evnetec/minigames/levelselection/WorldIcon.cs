@@ -23,7 +23,7 @@ namespace com.evnetec.minigames.levelselection {
 		
 		public void Setup(int index, WorldData worldData, bool isEnabled, bool useStars) {
 			_index = index;
-			WorldLabel.text = (index + 1).ToString(string.Empty);
+			WorldLabel.text = (index + 1).ToString();
 			// The maximum is three stars per level with stars, otherwise one; for example 10
 			// levels gives "x/30".
 			ProgressLabel.text = worldData.StarsEarned + "/" + (worldData.LevelCount * (useStars ? 3 : 1));

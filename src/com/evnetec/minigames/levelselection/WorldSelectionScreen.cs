@@ -34,7 +34,7 @@ namespace com.evnetec.minigames.levelselection {
 		}
 
 		protected Transform CreateIcon(int index) {
-			Transform instance = Object.Instantiate(Icon) as Transform;
+			Transform instance = Instantiate(Icon);
 			instance.parent = Grid.transform;
 			instance.localScale = Vector3.one;
 			instance.name = "Icon " + index.ToString("000");

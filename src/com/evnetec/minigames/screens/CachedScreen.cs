@@ -6,9 +6,6 @@ namespace com.evnetec.minigames.screens {
 	/// Shows and hides by toggling the GameObject only; subclasses add any setup.
 	/// </summary>
 	public class CachedScreen : MonoBehaviour {
-	
-		public CachedScreen() : base() {
-		}
 
 		public virtual void Show() {
 			gameObject.SetActive(true);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using com.evnetec.minigames.core;
 using com.evnetec.minigames.gui.dialog;
 using com.evnetec.minigames.util;
@@ -125,7 +124,7 @@ namespace com.evnetec.minigames.screens {
 
                         Singleton<GameController>.Instance.DialogManager.ShowConfirmation(DialogType.Alert,
                                     "are you sure you want to exit?",
-                                    new Action(Singleton<GameController>.Instance.Exit), delegate {
+                                    Singleton<GameController>.Instance.Exit, delegate {
                                             // The cancel path enables the exit button again; the
                                             // confirm path exits, so it does not need to.
                                             ExitButton.isEnabled = true;

@@ -2,7 +2,6 @@ using System.Linq;
 
 using UnityEngine;
 using Holoville.HOTween;
-using com.evnetec.minigames.util;
 
 namespace com.evnetec.minigames.util {
 	[Prefab("[Audio Player]")]
@@ -48,9 +47,9 @@ namespace com.evnetec.minigames.util {
 
 			// Two sources on one object keep volume, pitch and mute separate for effects and
 			// music.
-			_sound = this.gameObject.AddComponent<AudioSource>() as AudioSource;
+			_sound = this.gameObject.AddComponent<AudioSource>();
 			_sound.playOnAwake = false;
-			_music = this.gameObject.AddComponent<AudioSource>() as AudioSource;
+			_music = this.gameObject.AddComponent<AudioSource>();
 			_music.playOnAwake = false;
 		}
 

@@ -39,7 +39,7 @@ namespace com.evnetec.minigames.util
 
         private Transform CreateNewObject()
         {
-            var result = (Transform) Instantiate(Object);
+            var result = Instantiate(Object);
 
             if (result == null)
             {

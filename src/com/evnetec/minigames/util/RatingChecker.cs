@@ -1,6 +1,5 @@
 using com.evnetec.minigames.core;
 using com.evnetec.minigames.gui.dialog;
-using com.evnetec.minigames.util;
 using UnityEngine;
 
 namespace com.evnetec.minigames.util

@@ -19,7 +19,7 @@ namespace com.evnetec.minigames.util {
 				var prefab = Attribute.GetCustomAttribute(typeof(T), typeof(PrefabAttribute)) as PrefabAttribute;
 				var original = prefab == null ? null : Resources.Load(prefab.Name) as GameObject;
 				if (original != null) {
-					var instance = Instantiate(original) as GameObject;
+					var instance = Instantiate(original);
 					_instance = instance.GetComponent<T>();
 				}
 				if (_instance == null) {

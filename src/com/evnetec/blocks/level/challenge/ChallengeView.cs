@@ -12,7 +12,7 @@ namespace com.evnetec.blocks.level.challenge {
 			// The label is updated only when the count changes, not every frame.
 			if (_movementsLeft == movements) { return; }
 			_movementsLeft = movements;
-			MovementsLabel.text = movements.ToString(string.Empty);
+			MovementsLabel.text = movements.ToString();
 		}
 
 		protected override void OnLevelStart () {

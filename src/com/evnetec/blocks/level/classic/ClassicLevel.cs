@@ -28,7 +28,7 @@ namespace com.evnetec.blocks.level.classic {
             // cannot replay a move onto the restored board.
             Moves.Clear();
             BoardData data = PlayerBoard.Data;
-            data.SetData(LevelData.PlayerData); ;
+            data.SetData(LevelData.PlayerData);
             // The move count and lock are cleared only in the completion callback, so input stays
             // blocked until the reset animation finishes.
             ResultSequence.ResetBoard(data, 

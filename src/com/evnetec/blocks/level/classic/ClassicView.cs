@@ -26,7 +26,7 @@ namespace com.evnetec.blocks.level.classic {
 
         protected override void OnLevelStart() {
             LevelTitleLabel.text = GameController.LevelTitle;
-            LevelMovementsLabel.text = Level.LevelMovements.ToString(string.Empty);
+            LevelMovementsLabel.text = Level.LevelMovements.ToString();
         }
     }
 }
