@@ -1,4 +1,5 @@
 using com.evnetec.minigames.core;
+using com.evnetec.minigames.level;
 using com.evnetec.minigames.util;
 using System;
 
@@ -79,7 +80,7 @@ namespace com.evnetec.minigames.data {
         private void UnlockWorld(WorldData world, int worldIndex) {
             LastUnlockedWorldIndex = worldIndex;
             // A newly unlocked world starts with the state "000", and that state is saved at once.
-            world.LevelsStates = String.Empty.PadRight(3, '0');
+            world.LevelsStates = String.Empty.PadRight(3, LevelState.Active);
             GameController.Instance.Persistence.SetLevelsState(Name, worldIndex, world.LevelsStates);
         }
 

@@ -23,7 +23,7 @@ namespace com.evnetec.minigames.data {
             internal set {
                 // An empty or null state string is stored as a single '0', so the first level is
                 // always present and open.
-                _levelsStates = !string.IsNullOrEmpty(value) ? value : '0'.ToString();
+                _levelsStates = !string.IsNullOrEmpty(value) ? value : LevelState.Active.ToString();
                 StarsEarned = CountStars(_levelsStates);
             }
         }
@@ -32,9 +32,9 @@ namespace com.evnetec.minigames.data {
         private static int CountStars(string levelsStates) {
             var sum = 0;
             // Each digit counts for its own value, e.g. "31X" gives 3 + 1 = 4 stars.
-            sum += levelsStates.Count(x => x == '3') * 3;
-            sum += levelsStates.Count(x => x == '2') * 2;
-            sum += levelsStates.Count(x => x == '1');
+            sum += levelsStates.Count(x => x == LevelState.BeatedThreeStars) * 3;
+            sum += levelsStates.Count(x => x == LevelState.BeatedTwoStars) * 2;
+            sum += levelsStates.Count(x => x == LevelState.BeatedOneStar);
             return sum;
         }
 
@@ -44,7 +44,7 @@ namespace com.evnetec.minigames.data {
             // Returns null when the new result is not better than the stored one, so a replay
             // never lowers the stars.
             if(LevelState.NumericValue(current) >= stars) return null;
-            var firstBeated = current == '0';
+            var firstBeated = current == LevelState.Active;
             charArray[CurrentLevelIndex] = LevelState.BeatedWithStars(stars);
             var result = new string(charArray);
             // Only the first win of a level unlocks anything; improving stars just rewrites this
@@ -52,8 +52,8 @@ namespace com.evnetec.minigames.data {
             if (!firstBeated) return result;
             // A first win adds one '0' slot for the next level, except that the first level opens
             // up to four slots at once.
-            if (CurrentLevelIndex != 0) result += '0';
-            else result = result.PadRight(4, '0');
+            if (CurrentLevelIndex != 0) result += LevelState.Active;
+            else result = result.PadRight(4, LevelState.Active);
             return result;
         }
 
@@ -61,7 +61,7 @@ namespace com.evnetec.minigames.data {
             get {
                 var state = LevelsStates[CurrentLevelIndex];
                 // A blank slot counts as not beaten, the same as '0'.
-                return state != '0' && state != ' ';
+                return state != LevelState.Active && state != LevelState.Inactive;
             }
         }
     }
