@@ -1,4 +1,4 @@
-// One test a job of shared/JOBS.md, driven as the player drives it through the host.
+// One test for each thing the game offers, driven as the player drives it through the host.
 using System.IO;
 using com.evnetec.blocks;
 using com.evnetec.minigames.core;
@@ -10,7 +10,7 @@ using Xunit;
 
 public class JobTests : GameTest {
 	[Fact]
-	public void Job01_SplashPlaysBlipsThenOpensMainScreen() {
+	public void SplashPlaysBlipsThenOpensMainScreen() {
 		Game.LoadScene(Scenes.First);
 		Wait(1.1f);
 		Sees("sound: blip volume 1.00 pitch 1.20");
@@ -21,7 +21,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job02_MainMenuPlayCreditsAndExit() {
+	public void MainMenuPlayCreditsAndExit() {
 		MainScreen();
 		Click("Play", 1.05f);
 		Sees("button Challenge: enabled");
@@ -42,7 +42,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job03_OptionsToggleMutesSavedAndRestored() {
+	public void OptionsToggleMutesSavedAndRestored() {
 		MainScreen();
 		Click("Options");
 		Sees("toggle Options: on");
@@ -62,7 +62,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job04_CreditsLinksOpenUrlOrAlternate() {
+	public void CreditsLinksOpenUrlOrAlternate() {
 		MainScreen();
 		Click("Credits", 1.05f);
 		Out();
@@ -89,7 +89,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job05_ModeChoiceOpensLevelSelectionOfThatMode() {
+	public void ModeChoiceOpensLevelSelectionOfThatMode() {
 		MainScreen();
 		Click("Play", 1.05f);
 		Click("Challenge", 1.1f);
@@ -102,7 +102,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job06_WorldSelectionShowsProgressAndLocks() {
+	public void WorldSelectionShowsProgressAndLocks() {
 		PlayerPrefs.SetString("classic.world_0.levels_state", "3210");
 		MainScreen();
 		Click("Play", 1.05f);
@@ -120,7 +120,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job07_LevelListShowsSavedStatesAndOpensLevels() {
+	public void LevelListShowsSavedStatesAndOpensLevels() {
 		PlayerPrefs.SetString("classic.world_0.levels_state", "210");
 		MainScreen();
 		Click("Play", 1.05f);
@@ -145,7 +145,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job08_ClassicLevelPlayWinUndoResetNextReplayQuit() {
+	public void ClassicLevelPlayWinUndoResetNextReplayQuit() {
 		PlayerPrefs.SetString("classic.world_0.levels_state", "3000");
 		string start = ToLevel("Classic", 0, 1);
 		Assert.Contains("label Level Name: classic 1-2\nlabel Start Moves: moves: 2", start);
@@ -182,7 +182,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job09_TutorialCompletesOrCancels() {
+	public void TutorialCompletesOrCancels() {
 		ToLevel("Classic", 0, 0);
 		Wait(1.5f);
 		Assert.NotNull(Game.Find("Highlight"));
@@ -200,7 +200,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job10_ChallengeBudgetLoseUndoResetAndWin() {
+	public void ChallengeBudgetLoseUndoResetAndWin() {
 		PlayerPrefs.SetString("challenge.world_0.levels_state", "1000");
 		ToLevel("Challenge", 0, 1);
 		Sees("label Moves Left: 2");
@@ -226,7 +226,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job11_PauseShowsTitleTipAndNextWhenBeaten() {
+	public void PauseShowsTitleTipAndNextWhenBeaten() {
 		PlayerPrefs.SetString("classic.world_0.levels_state", "3300");
 		ToLevel("Classic", 0, 2);
 		Key("Menu", 0.5f);
@@ -261,7 +261,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job12_AdsEveryFifthLevelAndOnLeaving() {
+	public void AdsEveryFifthLevelAndOnLeaving() {
 		PlayerPrefs.SetString("classic.world_0.levels_state", "33330");
 		ToLevel("Classic", 0, 4);
 		Out();
@@ -290,7 +290,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job13_RatingPromptAfterLastLevelOfLaterWorld() {
+	public void RatingPromptAfterLastLevelOfLaterWorld() {
 		PlayerPrefs.SetInt("playcount", 4);
 		Game.LoadScene(Scenes.First);
 		Wait(3f);
@@ -328,7 +328,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job14_MusicPerScreenFadesForDialogsAndPauseMutesHold() {
+	public void MusicPerScreenFadesForDialogsAndPauseMutesHold() {
 		MainScreen();
 		Sees("music: menu volume 1.00 playing");
 		Click("Exit", 0.4f);
@@ -359,7 +359,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job15_EditorLevelMode() {
+	public void EditorLevelMode() {
 		Game.LoadScene(Scenes.Editor);
 		Wait(0.1f);
 		Tap(0, 0);
@@ -396,7 +396,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job16_EditorWorldModeExportAndLoad() {
+	public void EditorWorldModeExportAndLoad() {
 		Directory.CreateDirectory(Origin);
 		File.WriteAllText(Path.Combine(Origin, "challenge_world_2.txt"), "# raw\n3\t3\t1\t111111111\t000000000\t1 1 \n\n2\t2\t1\t1111\t0000\t0 0 \n");
 		Game.LoadScene(Scenes.Editor);
@@ -423,7 +423,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job17_EditorToolsListEquivalences() {
+	public void EditorToolsListEquivalences() {
 		Directory.CreateDirectory(Origin);
 		File.WriteAllText(Path.Combine(Origin, "classic_world_1.txt"), "2\t2\t1\t1000\t0110\n2\t2\t1\t0111\t1001\n2\t2\t2\t1000\t0110\n");
 		File.WriteAllText(Path.Combine(Origin, "classic_world_2.txt"), "2\t2\t2\t1000\t0110\n");
@@ -439,7 +439,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job18_DebugBuildResetButtonAndTimeScale() {
+	public void DebugBuildResetButtonAndTimeScale() {
 		MainScreen();
 		Assert.Null(Controller.GetComponent<POC>());
 		Assert.False(EngineHost.ClickGui(""));

@@ -1,4 +1,4 @@
-// The rules, branches and error paths the jobs rest on.
+// The rules, branches and error paths the game rests on.
 using System;
 using System.Collections.Generic;
 using System.IO;
